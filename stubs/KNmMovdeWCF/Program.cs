@@ -48,7 +48,7 @@ namespace KNmMovdeWCF
         }
     }
 
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession)]
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession, IncludeExceptionDetailInFaults = true)]
     public class ServicioMovimientos : IMovementService
     {
         private bool g_logueado;
