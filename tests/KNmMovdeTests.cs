@@ -12,18 +12,17 @@ namespace KNmMovdeBD.Tests
     /// Hospeda el servidor de sustitución (stubs/KNmMovdeWCF) en el proceso de pruebas y guarda lo
     /// que escribe en la consola: una línea por llamada recibida
     /// </summary>
-    public static class Servidor
+    public static class ServidorDePrueba
     {
         public static readonly StringWriter Consola = new StringWriter();
 
-        static Servidor()
+        static ServidorDePrueba()
         {
             Console.SetOut(TextWriter.Synchronized(Consola));
         }
 
         public static ServiceHost Hospedar(int puerto, String clave)
         {
-            Console.Out.Flush();
             return Programa.Hospedar(puerto, clave, new[] { "NMMOVIMIENTOS", "NMEMPLEADOS" });
         }
 
@@ -46,7 +45,7 @@ namespace KNmMovdeBD.Tests
 
         public class Anfitrion : IDisposable
         {
-            private readonly ServiceHost g_host = Servidor.Hospedar(Puerto, "secreto");
+            private readonly ServiceHost g_host = ServidorDePrueba.Hospedar(Puerto, "secreto");
 
             public void Dispose()
             {
@@ -54,14 +53,14 @@ namespace KNmMovdeBD.Tests
             }
         }
 
-        private readonly KNmMovde g_movde = Servidor.Conectar(Puerto);
+        private readonly KNmMovde g_movde = ServidorDePrueba.Conectar(Puerto);
         private Object g_ownerData = null;
 
         public KNmMovdeTests(Anfitrion anfitrion)
         {
             Object autorizacion;
             String txtError;
-            Servidor.Ingresar(g_movde, "secreto", out autorizacion, out txtError);
+            ServidorDePrueba.Ingresar(g_movde, "secreto", out autorizacion, out txtError);
         }
 
         public void Dispose()
@@ -78,7 +77,7 @@ namespace KNmMovdeBD.Tests
         [Fact]
         public void DisposeCierraElCanal()
         {
-            KNmMovde movde = Servidor.Conectar(Puerto);
+            KNmMovde movde = ServidorDePrueba.Conectar(Puerto);
             movde.Dispose();
             Assert.Throws<COMException>(() => movde.BuscarFechaServidor());
         }
@@ -88,11 +87,11 @@ namespace KNmMovdeBD.Tests
         {
             Object autorizacion;
             String txtError;
-            Assert.Equal(0, Servidor.Ingresar(g_movde, "secreto", out autorizacion, out txtError));
+            Assert.Equal(0, ServidorDePrueba.Ingresar(g_movde, "secreto", out autorizacion, out txtError));
             Assert.Equal(new object[] { "USUARIO", "001" }, autorizacion);
             Assert.Equal("", txtError);
 
-            Assert.Equal(1, Servidor.Ingresar(g_movde, "otra", out autorizacion, out txtError));
+            Assert.Equal(1, ServidorDePrueba.Ingresar(g_movde, "otra", out autorizacion, out txtError));
             Assert.Null(autorizacion);
             Assert.Equal("Contraseña incorrecta: ingreso rechazado", txtError);
         }
@@ -100,7 +99,7 @@ namespace KNmMovdeBD.Tests
         [Fact]
         public void SinIngresarLaLlamadaFallaConElTextoDelServicio()
         {
-            KNmMovde movde = Servidor.Conectar(Puerto);
+            KNmMovde movde = ServidorDePrueba.Conectar(Puerto);
             COMException ex = Assert.Throws<COMException>(() => movde.GenerarRMT(new object[] { 1 }));
             Assert.Equal("Debe ingresar con ProgramLogin antes de llamar GenerarRMT", ex.Message);
             movde.Dispose();
@@ -124,7 +123,7 @@ namespace KNmMovdeBD.Tests
         public void ActualizarSalidas()
         {
             g_movde.ActualizarSalidas("P97");
-            Assert.Contains("ActualizarSalidas(\"P97\")", Servidor.Consola.ToString());
+            Assert.Contains("ActualizarSalidas(\"P97\")", ServidorDePrueba.Consola.ToString());
         }
 
         [Fact]
@@ -149,7 +148,7 @@ namespace KNmMovdeBD.Tests
         public void AsignaEmpresa()
         {
             g_movde.AsignaEmpresa(new object[] { "EMP01", "USUARIO" });
-            Assert.Contains("AsignaEmpresa([\"EMP01\", \"USUARIO\"])", Servidor.Consola.ToString());
+            Assert.Contains("AsignaEmpresa([\"EMP01\", \"USUARIO\"])", ServidorDePrueba.Consola.ToString());
         }
 
         [Fact]
@@ -224,7 +223,7 @@ namespace KNmMovdeBD.Tests
         {
             Object parametros = "P1";
             g_movde.AS_Execute("NMMOVIMIENTOS", "UPDATE", ref parametros, ref g_ownerData);
-            Assert.Contains("AS_Execute(\"NMMOVIMIENTOS\", \"UPDATE\", \"P1\", null)", Servidor.Consola.ToString());
+            Assert.Contains("AS_Execute(\"NMMOVIMIENTOS\", \"UPDATE\", \"P1\", null)", ServidorDePrueba.Consola.ToString());
         }
     }
 
@@ -238,13 +237,13 @@ namespace KNmMovdeBD.Tests
 
         private static void Reiniciar(String claveNueva, Action<KNmMovde> llamada)
         {
-            ServiceHost host = Servidor.Hospedar(Puerto, "secreto");
-            KNmMovde movde = Servidor.Conectar(Puerto);
+            ServiceHost host = ServidorDePrueba.Hospedar(Puerto, "secreto");
+            KNmMovde movde = ServidorDePrueba.Conectar(Puerto);
             Object autorizacion;
             String txtError;
-            Servidor.Ingresar(movde, "secreto", out autorizacion, out txtError);
+            ServidorDePrueba.Ingresar(movde, "secreto", out autorizacion, out txtError);
             host.Close();
-            host = Servidor.Hospedar(Puerto, claveNueva);
+            host = ServidorDePrueba.Hospedar(Puerto, claveNueva);
             try
             {
                 llamada(movde);

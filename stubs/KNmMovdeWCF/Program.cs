@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.ServiceModel;
+using System.Threading;
 using KNmMovdeBD.ServiceReference;
 
 namespace KNmMovdeWCF
@@ -125,10 +126,7 @@ namespace KNmMovdeWCF
         public int GenerarRMT(object[] pDataIN)
         {
             Registrar("GenerarRMT", (object)pDataIN);
-            lock (Host)
-            {
-                return ++Host.UltimoRMT;
-            }
+            return Interlocked.Increment(ref Host.UltimoRMT);
         }
 
         public void AsignaEmpresa(object[] pDataIN)
