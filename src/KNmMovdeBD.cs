@@ -43,8 +43,9 @@ namespace KNmMovdeBD
         private void InicializaServer()
         {
             // Needs Set_Appserver and ProgramLogin to have run at least once, because both stored
-            // values and the login payload are reused here. This builds a new channel and drops
-            // the old one without closing it.
+            // values and the login payload are reused here. The old channel is aborted and a new
+            // one is built.
+            ((IClientChannel)com).Abort();
             Set_Appserver(g_valueA, g_valueB);
 
             // Only a return of 1 counts as a login failure. ProgramLogin returns 0 on
@@ -88,7 +89,22 @@ namespace KNmMovdeBD
                     return;
                 }
 
-                channel.Close();
+                // A Close that fails leaves the channel open, so it is aborted before the error
+                // goes on.
+                try
+                {
+                    channel.Close();
+                }
+                catch (CommunicationException)
+                {
+                    channel.Abort();
+                    throw;
+                }
+                catch (TimeoutException)
+                {
+                    channel.Abort();
+                    throw;
+                }
             }
         }
 
@@ -125,11 +141,11 @@ namespace KNmMovdeBD
                 g_data = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 return (g_data == null ? DBNull.Value : g_data as Object);
             }
-            catch (TimeoutException)
+            catch (TimeoutException e)
             {
+                // The server may already have applied the delta, so it is not sent again.
                 InicializaServer();
-                g_data = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return (g_data == null ? DBNull.Value : g_data as Object);
+                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + Message);
             }
             catch (Exception c)
             {

@@ -331,22 +331,14 @@ namespace KNmMovdeBD
 
                 return retorno;
             }
-            catch (TimeoutException)
+            catch (TimeoutException e)
             {
 
-                // Timeouts get the same single reconnect and retry as dropped connections.
+                // Timeouts get the same reconnect as dropped connections, but the command is not
+                // sent again: the server may already have run it.
                 InicializaServer();
 
-                Object[] g_params;
-                Object[] g_salida;
-
-                g_params = (object[])pDataIN;
-
-                int retorno = com.EjecutarSQL(g_params, out g_salida, out pStError);
-
-                pDataOUT = g_salida;
-
-                return retorno;
+                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + "  " + Message);
             }
             catch (Exception c)
             {

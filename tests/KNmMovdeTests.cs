@@ -229,7 +229,7 @@ namespace KNmMovdeBD.Tests
 
     /// <summary>
     /// El servidor se cierra y se abre de nuevo en el mismo puerto; cada prueba parte de un
-    /// KNmMovde nuevo
+    /// KNmMovde nuevo. En Mono la primera llamada tras el reinicio falla con TimeoutException
     /// </summary>
     public class ReconexionTests
     {
@@ -255,14 +255,28 @@ namespace KNmMovdeBD.Tests
         }
 
         [Fact]
-        public void EjecutarSQLReconectaYRepiteElIngreso()
+        public void EjecutarSQLReconectaYRepiteElIngresoSinReenviarTrasUnTiempoAgotado()
         {
             Reiniciar("secreto", movde =>
             {
                 Object salida;
                 String stError;
+                COMException ex = Assert.Throws<COMException>(() => movde.EjecutarSQL(new object[] { "INSERT" }, out salida, out stError));
+                Assert.Contains("El tiempo de inactividad ha sido superado", ex.Message);
                 Assert.Equal(0, movde.EjecutarSQL(new object[] { "SELECT 1" }, out salida, out stError));
                 Assert.Equal(new object[] { "SELECT 1" }, salida);
+            });
+        }
+
+        [Fact]
+        public void AS_ApplyUpdatesNoReenviaElDeltaTrasUnTiempoAgotado()
+        {
+            Reiniciar("secreto", movde =>
+            {
+                int errores;
+                Object ownerData = null;
+                Assert.Throws<COMException>(() => movde.AS_ApplyUpdates("NMMOVIMIENTOS", new byte[] { 1 }, -1, out errores, ref ownerData));
+                Assert.Equal(DBNull.Value, movde.AS_ApplyUpdates("NMMOVIMIENTOS", new byte[] { 2 }, -1, out errores, ref ownerData));
             });
         }
 
