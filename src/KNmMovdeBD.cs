@@ -30,7 +30,7 @@ namespace KNmMovdeBD
         /// Sent to the COM caller instead of the WCF text when a call fails from timeout or lost
         /// connection and is not retried, telling the user to log in again.
         /// </summary>
-        private String Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        private String g_MensajeInactividad = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
         public KNmMovde()
         {
@@ -145,7 +145,7 @@ namespace KNmMovdeBD
             {
                 // The server may already have applied the delta, so it is not sent again.
                 InicializaServer();
-                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + g_MensajeInactividad);
             }
             catch (Exception c)
             {
@@ -277,7 +277,7 @@ namespace KNmMovdeBD
             }
             catch (TimeoutException e)
             {
-                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + g_MensajeInactividad);
             }
             catch (Exception c)
             {
@@ -307,7 +307,7 @@ namespace KNmMovdeBD
             }
             catch (TimeoutException e)
             {
-                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + g_MensajeInactividad);
             }
             catch (Exception c)
             {
@@ -340,7 +340,7 @@ namespace KNmMovdeBD
             }
             catch (TimeoutException e)
             {
-                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + g_MensajeInactividad);
             }
             catch (Exception c)
             {
@@ -374,7 +374,7 @@ namespace KNmMovdeBD
             }
             catch (TimeoutException e)
             {
-                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + g_MensajeInactividad);
             }
             catch (Exception c)
             {
@@ -408,7 +408,7 @@ namespace KNmMovdeBD
             }
             catch (TimeoutException e)
             {
-                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + g_MensajeInactividad);
             }
             catch (Exception c)
             {

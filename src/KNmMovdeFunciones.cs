@@ -107,11 +107,11 @@ namespace KNmMovdeBD
             }
             catch (CommunicationException c)
             {
-                throw new System.Runtime.InteropServices.COMException(c.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(c.GetType().FullName + g_MensajeInactividad);
             }
             catch (TimeoutException e)
             {
-                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + g_MensajeInactividad);
             }
             catch (Exception c)
             {
@@ -136,11 +136,11 @@ namespace KNmMovdeBD
             }
             catch (CommunicationException c)
             {
-                throw new System.Runtime.InteropServices.COMException(c.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(c.GetType().FullName + "  " + g_MensajeInactividad);
             }
             catch (TimeoutException e)
             {
-                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + "  " + g_MensajeInactividad);
             }
             catch (Exception c)
             {
@@ -165,11 +165,11 @@ namespace KNmMovdeBD
             }
             catch (CommunicationException c)
             {
-                throw new System.Runtime.InteropServices.COMException(c.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(c.GetType().FullName + "  " + g_MensajeInactividad);
             }
             catch (TimeoutException e)
             {
-                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + "  " + g_MensajeInactividad);
             }
             catch (Exception c)
             {
@@ -206,11 +206,11 @@ namespace KNmMovdeBD
             }
             catch (CommunicationException c)
             {
-                throw new System.Runtime.InteropServices.COMException(c.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(c.GetType().FullName + "  " + g_MensajeInactividad);
             }
             catch (TimeoutException e)
             {
-                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + "  " + g_MensajeInactividad);
             }
             catch (Exception c)
             {
@@ -242,11 +242,11 @@ namespace KNmMovdeBD
             }
             catch (CommunicationException c)
             {
-                throw new System.Runtime.InteropServices.COMException(c.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(c.GetType().FullName + "  " + g_MensajeInactividad);
             }
             catch (TimeoutException e)
             {
-                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + "  " + g_MensajeInactividad);
             }
             catch (Exception c)
             {
@@ -275,11 +275,11 @@ namespace KNmMovdeBD
             }
             catch (CommunicationException c)
             {
-                throw new System.Runtime.InteropServices.COMException(c.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(c.GetType().FullName + "  " + g_MensajeInactividad);
             }
             catch (TimeoutException e)
             {
-                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + "  " + g_MensajeInactividad);
             }
             catch (Exception c)
             {
@@ -338,7 +338,7 @@ namespace KNmMovdeBD
                 // sent again: the server may already have run it.
                 InicializaServer();
 
-                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + "  " + g_MensajeInactividad);
             }
             catch (Exception c)
             {
