@@ -126,7 +126,7 @@ namespace KNmMovdeBD
                 g_data = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 // COM clients get DBNull in place of a null result, so the caller always receives
                 // a variant it can test.
-                return (g_data == null ? DBNull.Value : g_data as Object);
+                return (g_data == null ? DBNull.Value : g_data);
             }
             catch (FaultException c)
             {
@@ -139,7 +139,7 @@ namespace KNmMovdeBD
                 // the caller as the raw WCF exception.
                 InicializaServer();
                 g_data = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return (g_data == null ? DBNull.Value : g_data as Object);
+                return (g_data == null ? DBNull.Value : g_data);
             }
             catch (TimeoutException e)
             {
@@ -187,7 +187,7 @@ namespace KNmMovdeBD
 
             // An array is passed as is. Any other single value, such as a string or number, is
             // wrapped as a one-element array. Example: 5 becomes [5].
-            if (Params is Object[] && !(Params is DBNull))
+            if (Params is Object[])
             {
                 g_params = (object[])Params;
             }

@@ -232,9 +232,7 @@ namespace KNmMovdeBD
                 // Must be an object[]. The return value is whatever id the service assigns.
                 g_params = (object[])pDataIN;
 
-                int retorno = com.GenerarRMT(g_params);
-
-                return retorno;
+                return com.GenerarRMT(g_params);
             }
             catch (FaultException c)
             {
